@@ -1348,13 +1348,7 @@ namespace WPF_Wii_Binding_Library
             this.IR1Found = ws.IRState.IRSensors[0].Found;
             this.IR1Size = ws.IRState.IRSensors[0].Size;
             this.IR1RawPosition = ws.IRState.IRSensors[0].RawPosition;
-            // Only IR1 goes through the field first; the Y cast to int truncates the normalized
-            // 0..1 value to 0 or 1.
-            this._myIR1Position.X = ws.IRState.IRSensors[0].Position.X;
-            this._myIR1Position.Y = (int)ws.IRState.IRSensors[0].Position.Y;
-            // The field was already changed, so this setter usually finds the value equal and
-            // raises no IR1Position notification.
-            this.IR1Position = _myIR1Position;
+            this.IR1Position = ws.IRState.IRSensors[0].Position;
     
             this.IR2Found = ws.IRState.IRSensors[1].Found;
             this.IR2Size = ws.IRState.IRSensors[1].Size;
@@ -1364,16 +1358,12 @@ namespace WPF_Wii_Binding_Library
             this.IR3Found = ws.IRState.IRSensors[2].Found;
             this.IR3Size = ws.IRState.IRSensors[2].Size;
             this.IR3RawPosition = ws.IRState.IRSensors[2].RawPosition;
-            // Writing the field before the setter has the same effect: IR3Position and IR4Position
-            // usually get no change notification.
-            this._myIR3Position = ws.IRState.IRSensors[2].Position;
-            this.IR3Position = _myIR3Position;
+            this.IR3Position = ws.IRState.IRSensors[2].Position;
 
             this.IR4Found = ws.IRState.IRSensors[3].Found;
             this.IR4Size = ws.IRState.IRSensors[3].Size;
             this.IR4RawPosition = ws.IRState.IRSensors[3].RawPosition;
-            this._myIR4Position = ws.IRState.IRSensors[3].Position;
-            this.IR4Position = _myIR4Position;
+            this.IR4Position = ws.IRState.IRSensors[3].Position;
 
             // MidPoint:
             MidPointRawPosition = ws.IRState.RawMidpoint;

@@ -79,6 +79,21 @@ namespace WPFWiiBindingLibrary.Tests
         }
 
         [Fact]
+        public void NewIRPositionsRaiseAllFourAndKeepTheirFractions()
+        {
+            wii.startWiiReading();
+            for (int i = 0; i < 4; i++)
+                remote.IRState.IRSensors[i].Position = new PointF { X = 0.1f * (i + 1), Y = 0.26f };
+
+            Report();
+
+            Assert.Equal(0.26f, wii.IR1Position.Y);
+            Assert.Equal(0.4f, wii.IR4Position.X);
+            foreach (string name in new[] { "IR1Position", "IR2Position", "IR3Position", "IR4Position" })
+                Assert.Contains(name, changed);
+        }
+
+        [Fact]
         public void RumbleAndLEDsReachTheRemoteWithTheNextReport()
         {
             wii.startWiiReading();
