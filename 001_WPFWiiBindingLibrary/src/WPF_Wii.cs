@@ -25,9 +25,10 @@ namespace WPF_Wii_Binding_Library
         /// </summary>
         protected void Notify(string propName)
         {
-            if (this.propertyChangedEventHandler != null)
+            PropertyChangedEventHandler handler = this.propertyChangedEventHandler;
+            if (handler != null)
             {
-                this.propertyChangedEventHandler(this, new PropertyChangedEventArgs(propName));
+                handler(this, new PropertyChangedEventArgs(propName));
             }
         }
 
@@ -1405,9 +1406,10 @@ namespace WPF_Wii_Binding_Library
             /// with canvas size 1023x768
             WiimoteLib.PointF myDummyArtTarget = new WiimoteLib.PointF();
 
-            // Same X mirroring in the normalized 0..1 range, e.g. 0.3 becomes 0.7.
-            myDummyArtTarget.X = (float)(1 - MidPointPosition.X);
-            myDummyArtTarget.Y = (float)(MidPointPosition.Y);
+            // Same X mirroring in the normalized 0..1 range, e.g. 0.3 becomes 0.7, from the
+            // unconverted midpoint like the raw target.
+            myDummyArtTarget.X = (float)(1 - ws.IRState.Midpoint.X);
+            myDummyArtTarget.Y = (float)(ws.IRState.Midpoint.Y);
 
             TargetPosition = MultiPointConverter(myDummyArtTarget);
             #endregion

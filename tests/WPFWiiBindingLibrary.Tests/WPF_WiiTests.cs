@@ -156,6 +156,14 @@ namespace WPFWiiBindingLibrary.Tests
             Assert.Equal(567, wii.MultiPointRawConverter(raw).Y);
             Assert.Equal(0.8, wii.MultiPointConverter(normalized).X, 5);
             Assert.Equal(0.1, wii.MultiPointConverter(normalized).Y, 5);
+
+            wii.startWiiReading();
+            remote.IRState.RawMidpoint = new Point { X = 300, Y = 200 };
+            remote.IRState.Midpoint = new PointF { X = 0.3f, Y = 0.25f };
+            Report();
+            Assert.Equal(300, wii.TargetRawPosition.X);
+            Assert.Equal(0.3, wii.TargetPosition.X, 5);
+            Assert.Equal(0.75, wii.TargetPosition.Y, 5);
         }
 
         [Fact]
