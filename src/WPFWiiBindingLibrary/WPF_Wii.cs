@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Threading;
-using System.Runtime.CompilerServices;
 using WiimoteLib;
 
 
@@ -17,36 +16,20 @@ namespace WPF_Wii_Binding_Library
     /// </summary>
     public class WPF_Wii : INotifyPropertyChanged
     {
-        private PropertyChangedEventHandler propertyChangedEventHandler;
-
         /// <summary>
         /// Raises PropertyChanged on the thread that calls it, which is the WiimoteLib report
         /// thread during reading.
         /// </summary>
         protected void Notify(string propName)
         {
-            PropertyChangedEventHandler handler = this.propertyChangedEventHandler;
+            PropertyChangedEventHandler handler = PropertyChanged;
             if (handler != null)
             {
                 handler(this, new PropertyChangedEventArgs(propName));
             }
         }
 
-        public event PropertyChangedEventHandler PropertyChanged
-        {
-            // Synchronized accessors lock the instance so adding or removing subscribers from
-            // several threads does not lose a handler.
-            [MethodImpl(MethodImplOptions.Synchronized)]
-            add
-            {
-                this.propertyChangedEventHandler += value;
-            }
-            [MethodImpl(MethodImplOptions.Synchronized)]
-            remove
-            {
-                this.propertyChangedEventHandler -= value;
-            }
-        }
+        public event PropertyChangedEventHandler PropertyChanged;
 
 
         #region AspectRatioCalibrationAttributes
