@@ -1369,32 +1369,32 @@ namespace WPF_Wii_Binding_Library
             }
 
             // Target Position:
-            WiimoteLib.PointF myDummyPoints = new WiimoteLib.PointF();
+            WiimoteLib.PointF mirroredRawMidpoint = new WiimoteLib.PointF();
 
             // Mirrors X in the 0..1023 raw range because the camera image is mirrored against the
             // pointing direction, e.g. raw 300 becomes 723.
-            myDummyPoints.X = (float)(1023 - MidPointRawPosition.X);
-            myDummyPoints.Y = (float)(MidPointRawPosition.Y);
+            mirroredRawMidpoint.X = 1023 - MidPointRawPosition.X;
+            mirroredRawMidpoint.Y = MidPointRawPosition.Y;
 
             // convert it:
-            myDummyPoints = MultiPointRawConverter(myDummyPoints);
+            mirroredRawMidpoint = MultiPointRawConverter(mirroredRawMidpoint);
 
             // save it:
-            WiimoteLib.Point myDummyTargetRawPosition = new WiimoteLib.Point();
+            WiimoteLib.Point targetRawPosition = new WiimoteLib.Point();
             // Rounds to whole raw sensor units.
-            myDummyTargetRawPosition.X = Convert.ToInt32(myDummyPoints.X);
-            myDummyTargetRawPosition.Y = Convert.ToInt32(myDummyPoints.Y);
-            TargetRawPosition = myDummyTargetRawPosition;
+            targetRawPosition.X = Convert.ToInt32(mirroredRawMidpoint.X);
+            targetRawPosition.Y = Convert.ToInt32(mirroredRawMidpoint.Y);
+            TargetRawPosition = targetRawPosition;
 
             /// with canvas size 1023x768
-            WiimoteLib.PointF myDummyArtTarget = new WiimoteLib.PointF();
+            WiimoteLib.PointF mirroredMidpoint = new WiimoteLib.PointF();
 
             // Same X mirroring in the normalized 0..1 range, e.g. 0.3 becomes 0.7, from the
             // unconverted midpoint like the raw target.
-            myDummyArtTarget.X = (float)(1 - ws.IRState.Midpoint.X);
-            myDummyArtTarget.Y = (float)(ws.IRState.Midpoint.Y);
+            mirroredMidpoint.X = 1 - ws.IRState.Midpoint.X;
+            mirroredMidpoint.Y = ws.IRState.Midpoint.Y;
 
-            TargetPosition = MultiPointConverter(myDummyArtTarget);
+            TargetPosition = MultiPointConverter(mirroredMidpoint);
             #endregion
 
             #region ButtonReadIns
@@ -1519,17 +1519,10 @@ namespace WPF_Wii_Binding_Library
             if (IsMultiPointMode)
             {
                 // Convert the point
-                float x = (float)(1023 - InitialPos.X);
+                InitialPos.X = 1023 - InitialPos.X;
                 // With the X mirroring already done by the caller, X ends up at its raw value
                 // again in multi-point mode.
-                float y = (float)(767 - InitialPos.Y);
-
-                // transform it to var set
-                PointF myCalcPoint = new WiimoteLib.PointF();
-                myCalcPoint.X = x;
-                myCalcPoint.Y = y;
-
-                InitialPos = myCalcPoint;
+                InitialPos.Y = 767 - InitialPos.Y;
             }
             return InitialPos;
         }
@@ -1543,15 +1536,8 @@ namespace WPF_Wii_Binding_Library
             if (IsMultiPointMode)
             {
                 // Convert the point
-                float x = (float)(1 - InitialPos.X);
-                float y = (float)(1 - InitialPos.Y);
-
-                // transform it to var set
-                PointF myCalcPoint = new WiimoteLib.PointF();
-                myCalcPoint.X = x;
-                myCalcPoint.Y = y;
-
-                InitialPos = myCalcPoint;
+                InitialPos.X = 1 - InitialPos.X;
+                InitialPos.Y = 1 - InitialPos.Y;
             }
             return InitialPos;
         }
